@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Clicker
+{
+    /// <summary>
+    /// Screen shown when no mission is running; it opens the mission list.
+    /// </summary>
+    public class UIMissionEmpty : UIBase
+    {
+        [SerializeField] private Button chooseBtn;
+
+        public override void Init()
+        {
+            base.Init();
+            chooseBtn.onClick.AddListener(() =>
+            {
+                Hide();
+                Core.UI.missionsList.Show();
+            });
+        }
+    }
+}
