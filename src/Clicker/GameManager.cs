@@ -112,6 +112,7 @@ namespace Clicker {
         void Update() {
             updateInput();
             updateGame();
+            updateMagnet();
             if (tutorialState == 0) {
                 updateBubbles();
             } else {
@@ -360,6 +361,11 @@ namespace Clicker {
 
             if (Core.Boosters.IsBubbleActive)
                 bubbleSpawnPeriod = bubbleSpawnPeriod / 2;
+
+            magnetUpgradeData = Core.GameData.Upgrades.UpgradeByType(UpgradeType.Magnet);
+            var magnetUpgradeIndex = Core.Player.PlanetsSave.GetUpgradeProgress(UpgradeType.Magnet).upgradeIndex;
+            isMagnetPurchased = magnetUpgradeIndex > 0;
+            magnetPeriod = magnetUpgradeData.TotalValue(magnetUpgradeIndex);
         }
 
         void updateGame() {

@@ -21,12 +21,14 @@ namespace Clicker
         [SerializeField] private Text nameField;
         [SerializeField] private Image iconImage;
         [SerializeField] private CanvasGroup collectBtnCnv;
+        [SerializeField] private Button closeBtn;
 
         private float lastTimerUpdate = 0;
 
         public override void Init()
         {
             base.Init();
+            closeBtn.onClick.AddListener(Hide);
             collectBtn.onClick.AddListener(() =>
             {
                 MissionSave missionSave = Core.Player.Missions.missionInProgress;

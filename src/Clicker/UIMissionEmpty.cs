@@ -9,10 +9,12 @@ namespace Clicker
     public class UIMissionEmpty : UIBase
     {
         [SerializeField] private Button chooseBtn;
+        [SerializeField] private Button closeBtn;
 
         public override void Init()
         {
             base.Init();
+            closeBtn.onClick.AddListener(Hide);
             chooseBtn.onClick.AddListener(() =>
             {
                 Hide();

@@ -12,10 +12,12 @@ namespace Clicker
         [SerializeField] private MissionListItem[] items;
         [SerializeField] private GameObject simpleTitle;
         [SerializeField] private GameObject tutorialTitle;
+        [SerializeField] private Button closeBtn;
 
         public override void Init()
         {
             base.Init();
+            closeBtn.onClick.AddListener(Hide);
             foreach (MissionListItem missionListItem in items)
             {
                 missionListItem.Init();

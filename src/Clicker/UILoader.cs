@@ -1,0 +1,6 @@
+namespace Clicker
+{
+    public class UILoader : UIBase
+    {
+    }
+}
