@@ -60,12 +60,36 @@ namespace Clicker.Tests
         }
 
         /// <summary>
-        /// Adds a creature to the field the way the game restores a saved one.
+        /// Spots at the field's upper edges, where no bubble lands or flies, for creatures that a
+        /// test drags.
         /// </summary>
-        public CreatureView Add(int creatureId)
+        private static readonly Vector3[] spots = { new Vector3(2.4f, 1.3f, 0), new Vector3(2.4f, 2.5f, 0), new Vector3(-2.4f, 1.3f, 0), new Vector3(-2.4f, 2.5f, 0) };
+
+        /// <summary>
+        /// Adds a creature to the field the way the game restores a saved one, at a spot or at
+        /// random.
+        /// </summary>
+        public CreatureView Add(int creatureId, int spot = -1)
         {
-            GameManager.gameController.AddCreature(creatureId, GameManager.GetRandomPointInCameraView(), false, false);
+            Vector3 position = spot < 0 ? GameManager.GetRandomPointInCameraView() : spots[spot];
+            Assert.True(GameManager.gameController.AddCreature(creatureId, position, false, false));
             return GameManager.gameView.creatureViews.Last();
+        }
+
+        /// <summary>
+        /// Closes the popups that new creatures open, so that the pointer reaches the field.
+        /// </summary>
+        public void ClosePopups()
+        {
+            foreach (var ui in Core.UI.allUI.Where(ui => ui.Active && ui != Core.UI.game && ui != Core.UI.moneyButtons))
+            {
+                ui.Hide();
+            }
+        }
+
+        public static int[] FieldIds()
+        {
+            return GameManager.gameView.creatureViews.Select(v => v.creatureController.creatureId).OrderBy(id => id).ToArray();
         }
 
         public void Click(string name)
