@@ -126,7 +126,7 @@ namespace Example
             foreach (var creature in view.creatureViews.Where(c => c.gameObject.activeInHierarchy))
             {
                 CreatureData data = creature.creatureController.creatureData;
-                text.Append("  creature " + data.id + " " + Core.Localizator.Get(data.creatureName) + " at " + screenPoint(creature.transform) + "\n");
+                text.Append("  creature " + data.id + " " + Core.Localizator.Get(data.creatureName) + (creature.InBox ? " in a box" : string.Empty) + " at " + screenPoint(creature.transform) + "\n");
             }
             AudioSource music = UnityEngine.Object.FindObjectOfType<EpochsMusic>().GetComponent<AudioSource>();
             text.Append("music: " + (music.isPlaying ? music.clip.name : "none") + (music.mute ? " (muted)" : string.Empty) + "\n");

@@ -15,6 +15,11 @@ namespace Clicker
         private int dragTouchId;
         private Vector3 dragStart;
 
+        public bool InBox
+        {
+            get { return inBox; }
+        }
+
         public void Init(CreatureController controller, bool inBox)
         {
             creatureController = controller;

@@ -87,6 +87,19 @@ namespace Clicker.Tests
             }
         }
 
+        /// <summary>
+        /// Puts creatures into the planet's collection and takes them off the field again, so
+        /// that nothing earns coins.
+        /// </summary>
+        public void Collect(params int[] creatureIds)
+        {
+            foreach (int creatureId in creatureIds)
+            {
+                Add(creatureId).creatureController.RemoveCreature();
+            }
+            ClosePopups();
+        }
+
         public static int[] FieldIds()
         {
             return GameManager.gameView.creatureViews.Select(v => v.creatureController.creatureId).OrderBy(id => id).ToArray();
