@@ -23,11 +23,21 @@ namespace Clicker.Tests
         public Game(string folder = null)
         {
             Folder = folder ?? NewFolder();
-            Engine.Reset();
-            PlayerPrefs.Path = Path.Combine(Folder, "PlayerPrefs.json");
+            Reset(Path.Combine(Folder, "PlayerPrefs.json"));
             UnityEngine.Random.InitState(7);
             Advertisement.Result = ShowResult.Finished;
             Host.Start();
+        }
+
+        /// <summary>
+        /// A new process starts with no UI: the panels that hide themselves at Awake must not
+        /// reach the one an earlier test left behind.
+        /// </summary>
+        public static void Reset(string prefsPath)
+        {
+            Engine.Reset();
+            Core.UI = null;
+            PlayerPrefs.Path = prefsPath;
         }
 
         public static string NewFolder()

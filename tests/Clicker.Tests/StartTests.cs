@@ -17,8 +17,7 @@ namespace Clicker.Tests
         [Fact]
         public void FirstStartShowsTheLoaderThenTheGameWithTheTutorialBubble()
         {
-            Engine.Reset();
-            PlayerPrefs.Path = Path.Combine(Game.NewFolder(), "PlayerPrefs.json");
+            Game.Reset(Path.Combine(Game.NewFolder(), "PlayerPrefs.json"));
             Scenes.Register();
             SceneManager.LoadScene(ScenesLoader.Preload);
             Engine.Frame();
