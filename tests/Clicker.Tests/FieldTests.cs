@@ -34,14 +34,28 @@ namespace Clicker.Tests
         public void TwoEqualCreaturesDroppedTogetherBecomeTheNextForm()
         {
             var game = new Game().SkipTutorial();
+            Core.Player.PlanetsSave.Upgrade(UpgradeType.MergeBonus);
+            game.Planet.mergeProgress = 19;
             CreatureView first = game.Add(1, 0);
             CreatureView second = game.Add(1, 1);
+            Assert.Equal("19/20", Game.Text("UIMoneyButtons/mergeBonusChest/progressField"));
             game.Drag(first, second);
             Assert.Equal(new[] { 2 }, Game.FieldIds());
             Assert.Equal(new[] { 2 }, game.Planet.creatures);
             Assert.Equal(new Vector3(2.4f, 2.5f, 0).ToString(), GameManager.gameView.creatureViews.Single().transform.position.ToString());
             Assert.True(Core.UI.newCreature.Active);
             Assert.Equal("Amoeba", Game.Text("UINewCreature/creatureNameField"));
+
+            // The twentieth merge pays the merge bonus's crystal when its flight lands.
+            Assert.Equal("0/20", Game.Text("UIMoneyButtons/mergeBonusChest/progressField"));
+            Assert.True(Game.Shown("HardMoneyBonus/icon"));
+            game.Frames(70);
+            Assert.Equal((BigInt)1, Core.Player.MoneyHard);
+
+            // The ad offered after a merge turns the new creature into its next form.
+            Assert.Equal("Jellyfish", Game.Text("UIAdsEvolve/nameField"));
+            game.Click("UIAdsEvolve/watchBtn");
+            Assert.Equal(new[] { 3 }, Game.FieldIds());
         }
 
         [Fact]
