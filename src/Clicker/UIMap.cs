@@ -29,9 +29,12 @@ namespace Clicker
             foreach (PlanetBtn planet in planets)
             {
                 PlanetData data = Core.GameData.Planets.GetPlanet(planet.planetId);
-                planet.titleField.text = Core.Localizator.Get(data.planetName);
+                bool owned = Core.Player.PlanetsSave.HasPlanet(planet.planetId);
+                planet.titleField.text = planet.lockTitleField.text = Core.Localizator.Get(data.planetName);
+                planet.titleField.gameObject.SetActive(owned);
+                planet.lockTitleField.gameObject.SetActive(!owned);
                 planet.priceField.text = NUtils.FormatMoney(data.price);
-                planet.priceField.gameObject.SetActive(!Core.Player.PlanetsSave.HasPlanet(planet.planetId));
+                planet.priceField.gameObject.SetActive(!owned);
                 planet.youAreHere.SetActive(Core.Player.PlanetsSave.currentPlanetId == planet.planetId);
             }
         }

@@ -41,7 +41,7 @@ namespace Clicker.Tests
             int softBefore = soft();
             game.Click("UIMissionActive/collectBtn");
             Assert.True(Core.UI.missionRewards.Active);
-            Assert.InRange(soft() - softBefore, 100, 101);
+            Assert.InRange(soft() - softBefore, 60, 61);
             Assert.Equal(5, hard());
             Assert.False(Core.Player.Missions.IsTutorial());
             Assert.False(Core.Player.Missions.HasActiveMission());
@@ -68,7 +68,7 @@ namespace Clicker.Tests
             Assert.False(Game.Shown("UIMissionActive/adsBtn"));
             softBefore = soft();
             game.Click("UIMissionActive/collectBtn");
-            Assert.InRange(soft() - softBefore, 3600, 3601);
+            Assert.InRange(soft() - softBefore, 5000, 5001);
             Assert.Equal(10, hard());
             Assert.Equal(new[] { 1, 1 }, Game.FieldIds());
         }

@@ -19,8 +19,9 @@ namespace Clicker.Tests
             game.ClosePopups();
             game.Click("UIGame/mapBtn");
             Assert.Equal(UIState.Map, Core.UI.state);
-            Assert.Equal("Mars", Game.Text("UIMap/planets1/titleField"));
-            Assert.Equal("100K", Game.Text("UIMap/planets1/priceField"));
+            Assert.Equal("Mars", Game.Text("UIMap/planets1/lockTitleField"));
+            Assert.False(Game.Shown("UIMap/planets1/titleField"));
+            Assert.Equal("1K", Game.Text("UIMap/planets1/priceField"));
             Assert.Equal("You are here", Game.Text("UIMap/planets0/youAreHere"));
             Assert.False(Game.Shown("UIMap/planets0/priceField"));
             Assert.False(Game.Shown("UIMap/planets1/youAreHere"));
@@ -29,11 +30,11 @@ namespace Clicker.Tests
             Assert.False(Core.Player.PlanetsSave.HasPlanet(2));
             Assert.Equal(1, Core.Player.PlanetsSave.currentPlanetId);
 
-            Core.Player.AddMoney(MoneyType.Soft, 100000);
+            Core.Player.AddMoney(MoneyType.Soft, 1000);
             BigInt before = Core.Player.MoneySoft;
             game.Click("UIMap/planets1/btn");
             Assert.Equal(2, Core.Player.PlanetsSave.currentPlanetId);
-            Assert.InRange((int)(before - Core.Player.MoneySoft), 99990, 100000);
+            Assert.InRange((int)(before - Core.Player.MoneySoft), 990, 1000);
             Assert.Equal(UIState.Game, Core.UI.state);
             Assert.Empty(Game.FieldIds());
 
@@ -72,6 +73,8 @@ namespace Clicker.Tests
             game.Click("UISettings/languageBtn");
             Assert.Equal("SpanishUA", Game.Text("UISettings/languageField"));
             Assert.Equal("creature_1", Core.Localizator.Get("creature_1"));
+            Core.Player.CallOnChanged();
+            Assert.Equal("Mejoras: 0", Game.Text("UIGame/upgradesNumberField"));
             for (int i = 0; i < 10; i++)
             {
                 game.Click("UISettings/languageBtn");
