@@ -93,10 +93,6 @@ namespace UnityEngine
 
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>
         /// A new object is an active root of the loaded scene; RectTransform among the types makes
         /// it a UI object.

@@ -11,12 +11,12 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor, WindowsPlayer, Android, IPhonePlayer
+        OSXEditor, WindowsPlayer
     }
 
     public enum SystemLanguage
     {
-        Chinese, English, French, German, Japanese, Korean, Portuguese, Russian, Spanish, ChineseSimplified, ChineseTraditional, Unknown
+        Chinese, English, French, German, Japanese, Korean, Portuguese, Russian, Spanish, ChineseSimplified, ChineseTraditional
     }
 
     public enum TouchPhase

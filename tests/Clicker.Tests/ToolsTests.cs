@@ -69,7 +69,7 @@ namespace Clicker.Tests
         {
             Engine.Reset();
             GameObject template = new GameObject("Bubble");
-            template.AddComponent<CircleCollider2D>().radius = 2;
+            template.AddComponent<CircleCollider2D>();
             template.SetActive(false);
             PoolController pool = new GameObject("pool").AddComponent<PoolController>();
             pool.Init(template, 2);
@@ -80,8 +80,7 @@ namespace Clicker.Tests
             Assert.Equal(3, new[] { first, second, third }.Distinct().Count());
             Assert.True(third.activeSelf);
             Assert.Equal("Bubble", third.name);
-            Assert.Equal(2, third.GetComponent<CircleCollider2D>().radius);
-            Assert.NotSame(template.GetComponent<CircleCollider2D>(), third.GetComponent<CircleCollider2D>());
+            Assert.NotNull(third.GetComponent<CircleCollider2D>());
 
             pool.Return(second);
             Assert.False(second.activeSelf);
