@@ -11,11 +11,9 @@ namespace Clicker {
         public List<BubbleView> bubbleViews = new List<BubbleView>();
         public List<CreatureView> creatureViews = new List<CreatureView>();
 
-        private EpochsController controller;
         private EpochsMusic music;
 
         public void Init(EpochsController controller) {
-            this.controller = controller;
             music = FindObjectOfType<EpochsMusic>();
         }
 
