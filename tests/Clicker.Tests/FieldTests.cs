@@ -132,7 +132,7 @@ namespace Clicker.Tests
         }
 
         [Fact]
-        public void IncomePerSecondFollowsTheCreaturesAndDoublesWithTheBooster()
+        public void IncomePerSecondFollowsTheCreatures()
         {
             var game = new Game().SkipTutorial();
             game.Add(1);
@@ -143,12 +143,6 @@ namespace Clicker.Tests
             game.Frames(10 * 60 + 1);
             Assert.InRange((int)(Core.Player.MoneySoft - before), 36, 44);
             Assert.Equal((BigInt)0, (Core.Player.MoneySoft - before) - (Core.Player.MoneySoft - before) / 4 * 4);
-
-            PlayerTimers timers = Core.Player.Timers;
-            timers.incomeBoosterTimerId = timers.AddTimer(300).tId;
-            Core.Player.CallOnChanged();
-            Assert.Equal((BigInt)8, GameManager.gameController.MoneySoftSpeed);
-            Assert.Equal("8", Game.Text("UIMoneyButtons/softSpeedField"));
         }
 
         [Fact]

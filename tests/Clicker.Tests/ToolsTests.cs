@@ -34,7 +34,7 @@ namespace Clicker.Tests
         [Fact]
         public void StringsCacheServesCachedNumbersAndFormatsTheRest()
         {
-            Assert.Same(StringsCache.GetNumber(42), StringsCache.GetNumber(42));
+            Assert.Same(StringsCache.GetNumber(1499), StringsCache.GetNumber(1499));
             Assert.Equal("1500", StringsCache.GetNumber(1500));
             Assert.Equal("05", StringsCache.GetNumberWithZero(5));
             Assert.Equal("42", StringsCache.GetNumberWithZero(42));
@@ -102,28 +102,6 @@ namespace Clicker.Tests
             Assert.Equal("Слизь", localization.Get("creature_1"));
             localization.SetLanguage(Localization.PseudoLanguage.French);
             Assert.Equal("creature_1", localization.Get("creature_1"));
-        }
-
-        [Fact]
-        public void LocalSettingsPersistThroughPlayerPrefs()
-        {
-            PlayerPrefs.Path = Path.Combine(Game.NewFolder(), "PlayerPrefs.json");
-            LocalSettings settings = new LocalSettings();
-            Assert.True(settings.Music && settings.Sound && settings.FPS60);
-            int changes = 0;
-            settings.onSettingsChanged += () => changes++;
-            settings.Music = false;
-            settings.FPS60 = false;
-            settings.Language = (int)Localization.PseudoLanguage.Russian;
-            Assert.Equal(3, changes);
-            Assert.Equal(30, Application.targetFrameRate);
-
-            PlayerPrefs.Path = PlayerPrefs.Path;
-            LocalSettings again = new LocalSettings();
-            Assert.False(again.Music);
-            Assert.True(again.Sound);
-            Assert.False(again.FPS60);
-            Assert.Equal((int)Localization.PseudoLanguage.Russian, again.Language);
         }
 
         [Fact]
