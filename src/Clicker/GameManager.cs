@@ -87,6 +87,8 @@ namespace Clicker {
         void onPlayerChanged() {
             if (!Core.Player.Initialized)
                 return;
+            // A bought BubbleTime step or Magnet takes effect at once, on a full field too.
+            updateTimers();
             // Only a planet switch triggers a rebuild, not every player data change.
             if (currentPlanetId != Core.Player.PlanetsSave.CurrentPlanet.planetId) {
                 UpdateCurrentPlanet();
