@@ -42,19 +42,26 @@ namespace Clicker.Tests
         public void UnaffordableStepLeavesTheMoneyAndOpensTheBank()
         {
             var game = new Game().SkipTutorial();
-            game.Collect(2);
+            game.Collect(4);
+            Core.Player.AddMoney(MoneyType.Soft, 50);
             game.Click("UIGame/upgradesBtn");
-            Button buy = Core.UI.transform.Find("UIUpgrades/BubbleTime/Button-purchase soft").GetComponent<Button>();
-            Assert.False(buy.interactable);
-            Assert.False(game.Host.Click("BubbleTime/Button-purchase soft"));
-
-            buy.onClick.Invoke();
+            game.Click("Magnet/Button-purchase soft");
             Assert.Equal(UIState.BankSoft, Core.UI.state);
             Assert.True(Core.UI.bank.Active);
-            Assert.Equal((BigInt)0, Core.Player.MoneySoft);
-            Assert.Equal(0, Core.Player.PlanetsSave.GetUpgradeProgress(UpgradeType.BubbleTime).upgradeIndex);
+            Assert.Equal((BigInt)50, Core.Player.MoneySoft);
+            Assert.Equal(0, Core.Player.PlanetsSave.GetUpgradeProgress(UpgradeType.Magnet).upgradeIndex);
             game.Click("UIBank/closeBtn");
             Assert.Equal(UIState.Game, Core.UI.state);
+
+            // A crystal price opens the crystal bank; a maxed row offers no purchase.
+            Core.Player.PlanetsSave.Upgrade(UpgradeType.BubbleCreature);
+            game.Click("UIGame/upgradesBtn");
+            game.Click("BubbleCreature/Button-purchase hard");
+            Assert.Equal(UIState.BankHard, Core.UI.state);
+            game.Click("UIBank/closeBtn");
+            Core.Player.PlanetsSave.Upgrade(UpgradeType.BubbleCreature);
+            game.Click("UIGame/upgradesBtn");
+            Assert.False(Game.Shown("UIUpgrades/BubbleCreature/Button-purchase soft") || Game.Shown("UIUpgrades/BubbleCreature/Button-purchase hard"));
         }
 
         [Fact]
