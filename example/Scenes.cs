@@ -86,7 +86,8 @@ namespace Example
             GameObject active = shell(ui, "UIMissionActive");
             GameObject time = child(active, "timeObject");
             active.AddSceneComponent<UIMissionActive>(("timeObject", time), ("timeField", child(time, "timeField").AddComponent<Text>()));
-            panel<UIMissionRewards>(ui);
+            nest(active, "softRewardField", "hardRewardField");
+            nest(panel<UIMissionRewards>(ui), "softField", "hardField");
             panel<UIMissionsList>(ui, ("items", new MissionListItem[3]));
             panel<UINewEpoch>(ui);
             panel<UINoSpace>(ui);
@@ -137,6 +138,15 @@ namespace Example
             panel.AddComponent<CanvasGroup>();
             panel.AddComponent<Animation>();
             return panel;
+        }
+
+        /// <summary>
+        /// Puts the soft and hard reward texts under the reward slots 0 and 1 that show them.
+        /// </summary>
+        private static void nest(GameObject panel, string soft, string hard)
+        {
+            panel.transform.Find(soft).SetParent(panel.transform.Find("rewardObjects0"));
+            panel.transform.Find(hard).SetParent(panel.transform.Find("rewardObjects1"));
         }
 
         private static void label(GameObject go, string key)

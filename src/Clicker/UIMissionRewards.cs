@@ -73,11 +73,12 @@ namespace Clicker
                 {
                     case RewardType.MaxCreature:
                         {
-                            int collectionCount = Core.Player.PlanetsSave.LastPlanet.collection.Count;
+                            int collectionCount = Core.Player.PlanetsSave.CurrentPlanet.collection.Count;
                             int lastCreatureIndex =
-                                Core.Player.PlanetsSave.LastPlanet.collection.ElementAt(collectionCount - 1);
+                                Core.Player.PlanetsSave.CurrentPlanet.collection.ElementAt(collectionCount - 1);
                             // The analytics tag for a creature reward is the type name followed by
-                            // the index of the last creature in the last planet's collection.
+                            // the last creature of the current planet's collection, the one the
+                            // reward gives.
                             s[i] = reward.type.ToString() + string.Empty + lastCreatureIndex;
                             break;
                         }
