@@ -59,7 +59,7 @@ namespace Clicker
             Localizator.Init();
             if (Settings.Language != (int)Localization.PseudoLanguage.Unknown)
             {
-                Localizator.SetLanguage((Localization.PseudoLanguage)Settings.Language);
+                Localizator.InitLang((Localization.PseudoLanguage)Settings.Language);
             }
             GameData = JsonConvert.DeserializeObject<GameData>(Resources.Load<TextAsset>("GameData").text);
 

@@ -88,6 +88,11 @@ namespace Clicker.Tests
             Assert.Equal(30, Application.targetFrameRate);
             Assert.Equal(Localization.PseudoLanguage.Russian, Core.Localizator.CurrentLang);
             Assert.True(Object.FindObjectOfType<EpochsMusic>().GetComponent<AudioSource>().mute);
+
+            // A saved language that the table doesn't hold starts in English.
+            PlayerPrefs.SetInt("LANGUAGE", 99);
+            new Game(game.Folder).Click("UIGame/settingsBtn");
+            Assert.Equal("Settings", Game.Text("UISettings/title"));
         }
 
         [Fact]
