@@ -100,8 +100,14 @@ namespace Clicker.Tests
             Assert.Equal(new[] { "Ocean", "missing" }, localization.GetArray(new[] { "epoch_1", "missing" }));
             localization.SetLanguage(Localization.PseudoLanguage.Russian);
             Assert.Equal("Слизь", localization.Get("creature_1"));
-            localization.SetLanguage(Localization.PseudoLanguage.French);
-            Assert.Equal("creature_1", localization.Get("creature_1"));
+
+            // Each language holds a text for every key of the table.
+            var keys = Resources.Load<TextAsset>("Localizations/localization").text.Trim().Split('\n').Skip(1).Select(row => row.Split('\t')[0]);
+            foreach (var language in localization.Languages)
+            {
+                localization.SetLanguage(language);
+                Assert.All(keys, key => Assert.True(localization.Has(key) && localization.Get(key) != string.Empty, language + ": " + key));
+            }
         }
 
         [Fact]

@@ -72,7 +72,6 @@ namespace Clicker.Tests
 
             game.Click("UISettings/languageBtn");
             Assert.Equal("SpanishUA", Game.Text("UISettings/languageField"));
-            Assert.Equal("creature_1", Core.Localizator.Get("creature_1"));
             Core.Player.CallOnChanged();
             Assert.Equal("Mejoras: 0", Game.Text("UIGame/upgradesNumberField"));
             for (int i = 0; i < 10; i++)
