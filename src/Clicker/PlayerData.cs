@@ -1049,16 +1049,14 @@ namespace Clicker
             var price = new Price();
             price.priceType = MoneyType.Soft;
             // Float multipliers are scaled to hundredths and powered in BigInt to keep precision.
-            // Example: 1.5 raised to rank 3 gives 150^3 / 100^3 = 3, using integer division.
+            // Example: 1.5 raised to rank 3 gives 150^3 / 100^3 = 3.375, truncated once at the end.
             int evol = (int) (planet.evolutionBaseSoft * 100.0f);
             BigInt prodk = BigInt.Pow(100, (uint)creature.creatureRank);
             BigInt prod = BigInt.Pow(evol, (uint)creature.creatureRank);
             int purch = (int) (planet.purchasesBaseSoft * 100.0f);
             BigInt prodPurchasek = BigInt.Pow(100, (uint)purchases);
             BigInt prodPurchase = BigInt.Pow(purch, (uint)purchases);
-            // Each ratio is truncated on its own before the product, so fractional growth is lost.
-            // A 1.5 base at rank 1 gives 1, not 1.5.
-            price.priceValue = startPrice * planet.pricesFactorSoft * (prod / prodk) * (prodPurchase / prodPurchasek);
+            price.priceValue = startPrice * planet.pricesFactorSoft * prod * prodPurchase / (prodk * prodPurchasek);
             if (Core.Boosters.IsCreaturesDiscountActive)
             {
                 // The 25% discount divides before multiplying, which truncates, and the result is

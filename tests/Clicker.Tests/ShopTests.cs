@@ -87,6 +87,10 @@ namespace Clicker.Tests
             timers.discountBoosterTimerId = timers.AddTimer(60).tId;
             Core.Player.CallOnChanged();
             Assert.Equal("45", Game.Text("UICreatures/items0/softPriceField"));
+            // A fractional purchases base keeps its growth: 30 * 1.5 = 45, less the discount.
+            Core.GameData.Planets.GetPlanet(1).purchasesBaseSoft = 1.5f;
+            Core.Player.CallOnChanged();
+            Assert.Equal("33", Game.Text("UICreatures/items0/softPriceField"));
 
             // With six collected, all but the last two are offered.
             game.Collect(5, 6);
