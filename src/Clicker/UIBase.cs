@@ -35,7 +35,9 @@ namespace Clicker
 
         protected virtual void Awake()
         {
-            init();
+            // A panel first shown while inactive is already inited, and Show has made it active.
+            if (!inited)
+            { init(); }
         }
 
         protected virtual void Start()

@@ -37,6 +37,14 @@ namespace Clicker.Tests
             Assert.Equal(2, GameManager.tutorialState);
             Assert.Single(GameManager.gameView.bubbleViews);
             Assert.Equal(1, Core.Player.PlanetsSave.CurrentPlanet.bubbles);
+
+            // A panel whose object starts inactive is shown by its first Show.
+            var panel = new GameObject("panel", typeof(RectTransform));
+            panel.SetActive(false);
+            panel.AddComponent<CanvasGroup>();
+            panel.AddComponent<Animation>();
+            panel.AddComponent<UIBase>().Show();
+            Assert.True(panel.activeSelf);
         }
 
         [Fact]
