@@ -27,7 +27,7 @@ namespace Clicker {
         /// Stored in milliseconds, but the setter takes ticks and divides by 10000. When nothing is
         /// saved, the default is one full period back, so the first bubble appears at once.
         /// </summary>
-        static long timeOfLastBubbleSpawn { get { return Int64.Parse(PlayerPrefs.GetString("timeOfLastBubbleSpawn", ((DateTime.Now.Ticks / ticksInMillisecond) - (int)bubbleSpawnPeriod * 1000).ToString())); } set { var value2 = value / ticksInMillisecond; PlayerPrefs.SetString("timeOfLastBubbleSpawn", value2.ToString()); } }
+        static long timeOfLastBubbleSpawn { get { return Int64.Parse(PlayerPrefs.GetString("timeOfLastBubbleSpawn", ((DateTime.Now.Ticks / ticksInMillisecond) - (long)(bubbleSpawnPeriod * 1000)).ToString())); } set { var value2 = value / ticksInMillisecond; PlayerPrefs.SetString("timeOfLastBubbleSpawn", value2.ToString()); } }
         /// <summary>
         /// Elapsed seconds since the last spawn. With a 3000 ms gap, it returns 3.0.
         /// </summary>

@@ -35,7 +35,7 @@ namespace Clicker
 
         private void Awake()
         {
-            Advertisement.Initialize(AndroidGameID);
+            Advertisement.Initialize(Application.platform == RuntimePlatform.IPhonePlayer ? IOSGameID : AndroidGameID);
         }
 
         /// <summary>

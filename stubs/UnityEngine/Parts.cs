@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor, WindowsPlayer
+        OSXEditor, WindowsPlayer, IPhonePlayer
     }
 
     public enum SystemLanguage
