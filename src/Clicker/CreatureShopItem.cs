@@ -27,8 +27,8 @@ namespace Clicker
             this.creatureId = creatureId;
             PlanetSave planet = Core.Player.PlanetsSave.CurrentPlanet;
             nameField.text = Core.Localizator.Get(Core.GameData.Creatures.Get(creatureId).creatureName);
-            softPriceField.text = NUtils.FormatMoney(planet.GetCreatureSoftPriceWithMultiplayer(creatureId).priceValue);
-            hardPriceField.text = NUtils.FormatMoney(planet.GetCreatureHardPriceWithMultiplayer(creatureId).priceValue);
+            softPriceField.text = NUtils.FormatMoney(planet.GetCreatureSoftPriceWithMultiplier(creatureId).priceValue);
+            hardPriceField.text = NUtils.FormatMoney(planet.GetCreatureHardPriceWithMultiplier(creatureId).priceValue);
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace Clicker
         private void buy(bool soft)
         {
             PlanetSave planet = Core.Player.PlanetsSave.CurrentPlanet;
-            Price price = soft ? planet.GetCreatureSoftPriceWithMultiplayer(creatureId) : planet.GetCreatureHardPriceWithMultiplayer(creatureId);
+            Price price = soft ? planet.GetCreatureSoftPriceWithMultiplier(creatureId) : planet.GetCreatureHardPriceWithMultiplier(creatureId);
             if (!Core.Player.EnoughMoney(price))
             {
                 Core.UI.SetState(soft ? UIState.BankSoft : UIState.BankHard);

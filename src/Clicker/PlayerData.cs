@@ -1040,7 +1040,7 @@ namespace Clicker
             return result;
         }
 
-        public Price GetCreatureSoftPriceWithMultiplayer(int creatureId)
+        public Price GetCreatureSoftPriceWithMultiplier(int creatureId)
         {
             int purchases = GetCreaturePurchasesSoft(creatureId);
             var creature = Core.GameData.Creatures.Get(creatureId);
@@ -1070,7 +1070,7 @@ namespace Clicker
             return price;
         }
         
-        public Price GetCreatureHardPriceWithMultiplayer(int creatureId)
+        public Price GetCreatureHardPriceWithMultiplier(int creatureId)
         {
             int purchases = GetCreaturePurchasesHard(creatureId);
             var creature = Core.GameData.Creatures.Get(creatureId);
