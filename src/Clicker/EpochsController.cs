@@ -98,8 +98,8 @@ namespace Clicker {
         public void AddCreatureFromBubble(Vector3 position) {
             epochsList[0].DespawnBubble();
 
-            var upgradeIndex = Core.Player.PlanetsSave.GetUpgradeProgress(UpgradeType.BubbleCreature);
-            var creatureInBubbleIndex = Core.GameData.Upgrades.UpgradeByType(UpgradeType.BubbleCreature).TotalValue(upgradeIndex.upgradeIndex);
+            var upgradeProgress = Core.Player.PlanetsSave.GetUpgradeProgress(UpgradeType.BubbleCreature);
+            var creatureInBubbleIndex = Core.GameData.Upgrades.UpgradeByType(UpgradeType.BubbleCreature).TotalValue(upgradeProgress.upgradeIndex);
             // The upgrade level selects an index into epoch 1's creature list, so that index has
             // to stay within the list.
             var creatureId = Core.GameData.Epochs.GetById(1).creatures[creatureInBubbleIndex];

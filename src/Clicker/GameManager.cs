@@ -358,8 +358,8 @@ namespace Clicker {
         /// </summary>
         void updateTimers() {
             var bubbleTimeUpgradeData = Core.GameData.Upgrades.UpgradeByType(UpgradeType.BubbleTime);
-            var bubbleTimeUpgradeIndex = Core.Player.PlanetsSave.GetUpgradeProgress(UpgradeType.BubbleTime);
-            bubbleSpawnPeriod = bubbleTimeUpgradeData.TotalValue(bubbleTimeUpgradeIndex.upgradeIndex);
+            var bubbleTimeUpgradeProgress = Core.Player.PlanetsSave.GetUpgradeProgress(UpgradeType.BubbleTime);
+            bubbleSpawnPeriod = bubbleTimeUpgradeData.TotalValue(bubbleTimeUpgradeProgress.upgradeIndex);
 
             if (Core.Boosters.IsBubbleActive)
                 bubbleSpawnPeriod = bubbleSpawnPeriod / 2;

@@ -74,12 +74,12 @@ namespace Clicker
                     case RewardType.MaxCreature:
                         {
                             int collectionCount = Core.Player.PlanetsSave.CurrentPlanet.collection.Count;
-                            int lastCreatureIndex =
+                            int lastCreatureId =
                                 Core.Player.PlanetsSave.CurrentPlanet.collection.ElementAt(collectionCount - 1);
                             // The analytics tag for a creature reward is the type name followed by
                             // the last creature of the current planet's collection, the one the
                             // reward gives.
-                            s[i] = reward.type.ToString() + string.Empty + lastCreatureIndex;
+                            s[i] = reward.type.ToString() + string.Empty + lastCreatureId;
                             break;
                         }
                     case RewardType.MoneyHard:
