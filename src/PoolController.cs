@@ -45,8 +45,7 @@ public class PoolController : MonoBehaviour
 
     public T Get<T>(Transform parent) where T:MonoBehaviour
     {
-        GameObject obj = Get(parent);
-        return obj.GetComponent<T>();
+        return Get(parent).GetComponent<T>();
     }
 
     public GameObject Get(Transform parent)

@@ -27,7 +27,7 @@ namespace Clicker {
         /// Stored in milliseconds, but the setter takes ticks and divides by 10000. When nothing is
         /// saved, the default is one full period back, so the first bubble appears at once.
         /// </summary>
-        static long timeOfLastBubbleSpawn { get { return Int64.Parse(PlayerPrefs.GetString("timeOfLastBubbleSpawn", ((DateTime.Now.Ticks / ticksInMillisecond) - (long)(bubbleSpawnPeriod * 1000)).ToString())); } set { var value2 = value / ticksInMillisecond; PlayerPrefs.SetString("timeOfLastBubbleSpawn", value2.ToString()); } }
+        static long timeOfLastBubbleSpawn { get { return Int64.Parse(PlayerPrefs.GetString("timeOfLastBubbleSpawn", ((DateTime.Now.Ticks / ticksInMillisecond) - (long)(bubbleSpawnPeriod * 1000)).ToString())); } set { PlayerPrefs.SetString("timeOfLastBubbleSpawn", (value / ticksInMillisecond).ToString()); } }
         /// <summary>
         /// Elapsed seconds since the last spawn. With a 3000 ms gap, it returns 3.0.
         /// </summary>
@@ -376,7 +376,7 @@ namespace Clicker {
                 gameController.Step(1);
                 // Subtracting one second instead of zeroing keeps the leftover time, so the tick
                 // rate does not drift.
-                timeFromLastUpdate -= 1;
+                timeFromLastUpdate -= UPDATE_PERIOD;
             }
         }
 
@@ -393,9 +393,7 @@ namespace Clicker {
             else
                 x = UnityEngine.Random.Range(-worldScreenWidth / 4.75f, worldScreenWidth / 4.75f);
 
-            Vector3 randomPoint = new Vector3(x, y, 0);
-
-            return randomPoint;
+            return new Vector3(x, y, 0);
         }
         public static bool IsInCameraView(Vector3 point) {
             var worldScreenHeight = Camera.main.orthographicSize * 2;

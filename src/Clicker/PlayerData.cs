@@ -856,14 +856,12 @@ namespace Clicker
         
         public UpgradeProgressData GetUpgradeProgress(UpgradeType upgradeType)
         {
-            var planet = CurrentPlanet;
-            return planet.GetUpgradeProgress(upgradeType);
+            return CurrentPlanet.GetUpgradeProgress(upgradeType);
         }
 
         public void Upgrade(UpgradeType upgradeType)
         {
-            var planet = CurrentPlanet;
-            planet.Upgrade(upgradeType);
+            CurrentPlanet.Upgrade(upgradeType);
         }
     }
 
@@ -1010,7 +1008,6 @@ namespace Clicker
                 return result;
             }
 
-            int lastCreatureId = collection[collection.Count - 1];
             int distance = Core.GameData.Gameplay.creaturePurchaseDistance;
             if (count <= 4)
             {

@@ -91,7 +91,6 @@ namespace Clicker
         {
             lastTimerUpdate = 0;
             MissionSave missionSave = Core.Player.Missions.missionInProgress;
-            MissionData missionData = Core.GameData.Missions.GetMission(missionSave.missionId);
             PlayerTimer playerTimer = Core.Player.Timers.GetTimerById(missionSave.timerId);
             // A missing timer counts as zero seconds, so the mission is shown as complete.
             int seconds = playerTimer == null ? 0 : playerTimer.SecondsLeft;

@@ -75,7 +75,7 @@ namespace Clicker
                         // example 5000 s away with a 3600 s limit pays 3600 seconds of income.
                         long totalSeconds = (long) Mathf.Clamp((float) timeSpan.TotalSeconds, 0, secondsLimit);
                         BigInt moneySoftSpeed = GameManager.gameController.MoneySoftSpeed;
-                        totalMoney = moneySoftSpeed * (BigInt) totalSeconds;
+                        totalMoney = moneySoftSpeed * totalSeconds;
                         // The box appears only when there is something to collect.
                         if (totalMoney > 0)
                         {
