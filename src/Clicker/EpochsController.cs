@@ -32,7 +32,7 @@ namespace Clicker {
 
             // The income is recomputed on every player data change, so booster toggles take effect
             // immediately.
-            Core.Player.OnChanged += new OnPlayerDataChanged(onPlayerChanged);
+            Core.Player.OnChanged += onPlayerChanged;
         }
 
         public void ClearAll() {

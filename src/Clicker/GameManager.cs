@@ -59,7 +59,7 @@ namespace Clicker {
             Core.CreatePool(Core.GameSettings.bubbleOpenParticlePrefab.gameObject, 10);
             Core.CreatePool(Core.GameSettings.mergeParticlePrefab.gameObject, 10);
 
-            Core.Player.OnChanged += new OnPlayerDataChanged(onPlayerChanged);
+            Core.Player.OnChanged += onPlayerChanged;
 
             UpdateCurrentPlanet();
 
@@ -82,7 +82,7 @@ namespace Clicker {
 
         void OnDestroy() {
             // The handler must come off the event so a destroyed manager is no longer called.
-            Core.Player.OnChanged -= new OnPlayerDataChanged(onPlayerChanged);
+            Core.Player.OnChanged -= onPlayerChanged;
         }
         void onPlayerChanged() {
             if (!Core.Player.Initialized)

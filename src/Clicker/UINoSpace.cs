@@ -16,7 +16,7 @@ namespace Clicker
         protected override void Awake()
         {
             base.Awake();
-            okBtn.onClick.AddListener((() =>
+            okBtn.onClick.AddListener(() =>
             {
                 Core.WaitBefore(0.1f, () =>
                 {
@@ -31,7 +31,7 @@ namespace Clicker
                     GameManager.gameView.SelectEpoch(epochId);
                     
                 });
-            }));
+            });
         }
 
         public void Show(int epochId)
